@@ -1,0 +1,46 @@
+using ArchiverS.Model;
+using ArchiverS.Model.EventArg;
+using ArchiverS.Util;
+using ArchiverS.ViewModel;
+using RalneNex.Controller;
+using RalneNex.Util;
+using System.Threading.Tasks;
+
+namespace ArchiverS.Controller;
+internal class EndCompressController : AbstractController<EndCompressViewModel> {
+	public async Task ContentRenderedCommand(object? a) {
+		var datas = SettingUtil<SettingModel>.GetInstance().Setting.MainData;
+		if (datas != null) {
+			MultiCompressUtil compressUtil = new MultiCompressUtil(datas);
+			using ShutdownBlockUtil block = new ShutdownBlockUtil(this.ViewModel.WindowInstance);
+			string str = XmlMessageUtil.GetMessageAsAid(AppResource.EndCompressProgress);
+			block.SetMessage(str);
+			// Only a higher percent updates the display, so late or repeated events cannot move
+			// progress backwards.
+			double beforeValue = 0;
+			bool localHasError = false;
+			compressUtil.CompressProcess += ((object? s, ArchiveProcessEventArgs args) => {
+				if (args.Percent > beforeValue) {
+					this.ViewModel.ProgressValue = args.Percent;
+					if (args.HasError) {
+						localHasError = true;
+					}
+					string format = AppResource.EndCompressProgressPercent;
+					// Once an error is seen, every later message uses the error format.
+					if (localHasError) {
+						format = AppResource.EndCompressProgressHasError;
+					}
+					string str = XmlMessageUtil.GetMessageAsAid(format, args.Percent.ToString());
+					block.SetMessage(str);
+					beforeValue = args.Percent;
+				}
+
+			});
+			// True is passed on every run from this window.
+			await compressUtil.MultiCompress(true);
+
+			this.RaiseCloseWindowEvent();
+			block.Release();
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace ArchiverS.Model.DataBase.Row;
+/// <summary>
+/// Stored log entry; ID is the primary key.
+/// </summary>
+public class LogMainRow {
+	[Key]
+	public string? ID { get; set; } = null;
+	public int Code { get; set; } = default;
+	public string? Info1 { get; set; } = null;
+	public string? Info2 { get; set; } = null;
+	public string? Info3 { get; set; } = null;
+	public string? Info4 { get; set; } = null;
+	public string? Info5 { get; set; } = null;
+	public DateTime WriteDate { get; set; } = default;
+}
