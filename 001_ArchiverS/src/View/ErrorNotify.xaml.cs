@@ -1,7 +1,6 @@
 using System.Windows;
 using MahApps.Metro.Controls;
 using ArchiverS.ViewModel;
-using RalneNex.Extention;
 
 namespace ArchiverS.View;
 

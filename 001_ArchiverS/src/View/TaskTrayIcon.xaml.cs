@@ -6,7 +6,7 @@ namespace ArchiverS.View {
     public partial class TaskTrayIcon : System.Windows.Window {
         
         /// <summary>
-        /// Builds the window from TaskTrayIcon.xaml; it defines no controls.
+        /// Builds the window from TaskTrayIcon.xaml: the tray icon and its menu; the window itself stays invisible.
         /// </summary>
         public TaskTrayIcon() {
             InitializeComponent();

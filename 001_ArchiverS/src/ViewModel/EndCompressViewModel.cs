@@ -1,7 +1,6 @@
 using RalneNex.ViewModel;
 using RalneNex.View.Trigger.Dialog;
 using RalneNex.Model.AttributeModel;
-using RalneNex.Extention;
 using System.Windows.Input;
 using Microsoft.EntityFrameworkCore;
 using ArchiverS.Model;

@@ -1,6 +1,4 @@
-using ArchiverS.Converter;
 using ArchiverS.Model;
-using ArchiverS.Model.Dialog;
 using ArchiverS.Util;
 using RalneNex.Model;
 using RalneNex.Model.AttributeModel;

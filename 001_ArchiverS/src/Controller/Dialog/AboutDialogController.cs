@@ -65,6 +65,18 @@ namespace ArchiverS.Controller.Dialog
         }
 
         /// <summary>
+        /// ライセンス文のタブに、選択したライセンスの文を表示する
+        /// </summary>
+        /// <param name="a">表示するライセンス（LicenseModel）</param>
+        public void ViewLicenseTextCommand(object a)
+        {
+            this.ViewModel.LicenseText = ((ArchiverS.Model.LicenseModel)a).Text;
+
+            // Index 1 is the licence text tab.
+            this.ViewModel.TabIndex = 1;
+        }
+
+        /// <summary>
         /// ソフトウェア情報タブ移動
         /// </summary>
         /// <param name="a"></param>

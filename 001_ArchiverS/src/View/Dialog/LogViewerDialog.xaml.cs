@@ -1,5 +1,4 @@
 using ArchiverS.ViewModel.Dialog;
-using RalneNex.Extention;
 using MahApps.Metro.Controls.Dialogs;
 using System.Windows;
 using System.Windows.Controls;

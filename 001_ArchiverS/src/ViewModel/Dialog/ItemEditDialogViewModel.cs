@@ -1,6 +1,5 @@
 using ArchiverS.Util;
 using RalneNex.Model.AttributeModel;
-using RalneNex.View.Util;
 using RalneNex.ViewModel;
 using MahApps.Metro.Controls;
 using Microsoft.Win32;
