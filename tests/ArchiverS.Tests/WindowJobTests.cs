@@ -60,6 +60,30 @@ public class WindowJobTests
     }
 
     [Fact]
+    public async Task RemovingTheSelectedRowsAndOkSaveTheList()
+    {
+        var keep = Row("keep.zip", "keep");
+        var vm = new MainWindowViewModel { MainData = new ObservableCollection<DataModel> { Row("1.zip", "1"), keep, Row("2.zip", "2"), Row("3.zip", "3") } };
+        await TestEnvironment.Run(vm.LoadedCommand);
+        vm.DataGridSelected.AddRange(vm.MainData.Where(r => r != keep));
+        // The grid drops a removed row from its selection, as SelectionChanged does.
+        vm.MainData.CollectionChanged += (s, e) => vm.DataGridSelected.RemoveAll(r => e.OldItems!.Contains(r));
+        var questions = new List<object>();
+        vm.ShowDialogEvent += (s, e) => { questions.Add(e.Dialog); e.SetResult(true); };
+
+        Assert.True(vm.RemoveItemCommand.CanExecute(null));
+        await TestEnvironment.Run(vm.RemoveItemCommand);
+        Assert.Equal(new[] { keep }, vm.MainData);
+        Assert.Equal(2, questions.Count);
+
+        vm.IsExpsnderOpen = false;
+        await TestEnvironment.Run(vm.OkCommand);
+        SettingModel saved = TestEnvironment.ReadSettingFile();
+        Assert.Equal("keep.zip", Assert.Single(saved.MainData).ArchivePath);
+        Assert.False(saved.IsMainGuideOpen);
+    }
+
+    [Fact]
     public async Task TrayLoadRemovesLogsThreeDaysOld()
     {
         var old = new LogMainModel { ID = Guid.NewGuid().ToString(), Code = 9999, Info1 = "old", WriteDate = DateTime.Now.AddDays(-3).AddMinutes(-1) };

@@ -20,11 +20,12 @@ internal class EndCompressController : AbstractController<EndCompressViewModel> 
 			double beforeValue = 0;
 			bool localHasError = false;
 			compressUtil.CompressProcess += ((object? s, ArchiveProcessEventArgs args) => {
+				// Error events carry Percent 0, so the error is noted before the percent check.
+				if (args.HasError) {
+					localHasError = true;
+				}
 				if (args.Percent > beforeValue) {
 					this.ViewModel.ProgressValue = args.Percent;
-					if (args.HasError) {
-						localHasError = true;
-					}
 					string format = AppResource.EndCompressProgressPercent;
 					// Once an error is seen, every later message uses the error format.
 					if (localHasError) {

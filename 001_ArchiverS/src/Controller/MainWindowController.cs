@@ -301,13 +301,10 @@ namespace ArchiverS.Controller
 
                 if (await base.RaiseShowDaialogEvent(dialog))
                 {
-                    // The selection list is read by index while rows leave MainData. Removing a
-                    // row from the grid can raise SelectionChanged, which removes it from this
-                    // same list, so the count and the indexes can shift while the loop runs.
-                    for (int i = 0; i < base.ViewModel.DataGridSelected.Count; i++)
+                    // Removing a row from the grid raises SelectionChanged, which removes it from
+                    // the selection list too, so the loop walks a copy of that list.
+                    foreach (DataModel row in base.ViewModel.DataGridSelected.ToList())
                     {
-                        DataModel row = base.ViewModel.DataGridSelected[i];
-
                         base.ViewModel.MainData.Remove(row);
                     }
 

@@ -61,10 +61,10 @@ namespace ArchiverS.View.Trigger
             // Closing the dialog is the only thing that ends the wait loop below.
             void DoDialogClose(object? sender, EventArgs e) => isEnded = true;
 
-            // The callback runs before the Closed handler is attached; if it closes the dialog
-            // without awaiting anything first, isEnded may never be set and the loop waits.
-            this._updateStatus.Invoke(NewMinValue, NewMaxValue, this._controller.SetProgress, this._controller.SetMessage, this._controller.CloseAsync, CheckCancel, this._controller.SetCancelable);
+            // The Closed handler is attached before the callback runs, so a callback that closes
+            // the dialog without awaiting anything first still ends the loop.
             this._controller.Closed += DoDialogClose;
+            this._updateStatus.Invoke(NewMinValue, NewMaxValue, this._controller.SetProgress, this._controller.SetMessage, this._controller.CloseAsync, CheckCancel, this._controller.SetCancelable);
 
             // Polls every 100 ms instead of awaiting the close, so the caller's task stays pending
             // until the dialog closes.
