@@ -132,13 +132,11 @@ public class ProgressDialogController
 
     public double Minimum
     {
-        get => _bar.Dispatcher.Invoke(() => _bar.Minimum);
         set => _bar.Dispatcher.Invoke(() => _bar.Minimum = value);
     }
 
     public double Maximum
     {
-        get => _bar.Dispatcher.Invoke(() => _bar.Maximum);
         set => _bar.Dispatcher.Invoke(() => _bar.Maximum = value);
     }
 

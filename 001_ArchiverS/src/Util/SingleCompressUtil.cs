@@ -136,11 +136,11 @@ namespace ArchiverS.Util
                         }
                     }
 
-                    var changed = files.Except(kept).ToList();
-                    long allSize = changed.Sum(f => f.IsFolder ? 0 : new FileInfo(f.FullName).Length);
+                    var changed = files.Except(kept).ToDictionary(f => f, f => f.IsFolder ? 0 : new FileInfo(f.FullName).Length);
+                    long allSize = changed.Values.Sum();
                     long finishSize = 0;
 
-                    foreach (var f in changed)
+                    foreach (var (f, size) in changed)
                     {
                         var e = new ArchiveProcessEventArgs();
                         e.ArchivePath = archivePath;
@@ -161,7 +161,7 @@ namespace ArchiverS.Util
                         else
                         {
                             zip.CreateEntryFromFile(f.FullName, f.FullNameWithoutBaseFolder);
-                            finishSize += new FileInfo(f.FullName).Length;
+                            finishSize += size;
                         }
                     }
                 }
