@@ -72,11 +72,19 @@ public class ArchiveJobTests
     }
 
     [Fact]
-    public async Task ExtractOfAMissingArchiveLogsAndThrows()
+    public async Task ExtractOfAMissingOrBrokenArchiveLogsAndThrows()
     {
-        DataModel row = Row(TestEnvironment.NewFolder(), "missing");
-        await Assert.ThrowsAsync<FileNotFoundException>(() => new SingleExtractUtil(new List<DataModel> { row }).Extract(row.ArchivePath));
-        Assert.Contains($"Did not extract: the archive {row.ArchivePath} was not found.", await TestEnvironment.LogMessages());
+        string folder = TestEnvironment.NewFolder();
+        DataModel row = Row(folder, "missing"), broken = Row(folder, "broken");
+        File.WriteAllText(broken.ArchivePath, "not a zip");
+        var util = new SingleExtractUtil(new List<DataModel> { row, broken });
+
+        await Assert.ThrowsAsync<FileNotFoundException>(() => util.Extract(row.ArchivePath));
+        var ex = await Assert.ThrowsAsync<InvalidDataException>(() => util.Extract(broken.ArchivePath));
+
+        List<string> logs = await TestEnvironment.LogMessages();
+        Assert.Contains($"Did not extract: the archive {row.ArchivePath} was not found.", logs);
+        Assert.Contains($"Could not extract {broken.ArchivePath} into {broken.ExtractPath}: {ex.Message}", logs);
     }
 
     [Fact]

@@ -47,20 +47,12 @@ namespace ArchiverS.Util
                 throw new FileNotFoundException(null, archivePath);
             }
 
-            var zip = await OpenArchive(archivePath);
-            if (zip == null)
-            {
-                await LogUtil.WriteLog(1020, archivePath);
-                throw new IOException(archivePath);
-            }
-
-            bool done;
+            // 使用中のまま待機が尽きたらnull
+            bool? done;
             try
             {
-                using (zip)
-                {
-                    done = await Task.Run(() => ExtractEntries(zip, archivePath, row.ExtractPath));
-                }
+                using var zip = await OpenArchive(archivePath);
+                done = zip == null ? null : await Task.Run(() => ExtractEntries(zip, archivePath, row.ExtractPath));
             }
             catch (Exception ex)
             {
@@ -68,8 +60,14 @@ namespace ArchiverS.Util
                 throw;
             }
 
+            if (done == null)
+            {
+                await LogUtil.WriteLog(1020, archivePath);
+                throw new IOException(archivePath);
+            }
+
             // 中断時はログも終了イベントも出さない
-            if (done)
+            if (done == true)
             {
                 await LogUtil.WriteLog(1000, archivePath, row.ExtractPath);
 
