@@ -37,6 +37,8 @@ public partial class App : Application
             ErrorNotify window = new ErrorNotify();
             ((ErrorNotifyViewModel)window.DataContext).OriginalMessage = args.Exception.ToString();
             window.ShowDialog();
+            // どの閉じ方でも、ErrorNotifyController.CloseCommandと同じ終了コードで終了する
+            Environment.Exit(-1);
         };
 
         this.MainWindow = new TaskTrayIcon();
