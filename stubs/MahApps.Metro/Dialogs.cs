@@ -56,7 +56,7 @@ public static class DialogManager
     }
 
     /// <summary>
-    /// Hosts the dialog in a window owned by the given one.
+    /// Hosts the dialog in a window owned by the given one, which takes no input until it closes.
     /// </summary>
     public static Task ShowMetroDialogAsync(this MetroWindow window, CustomDialog dialog, MetroDialogSettings? settings = null)
     {
@@ -68,6 +68,8 @@ public static class DialogManager
             SizeToContent = SizeToContent.WidthAndHeight,
             WindowStartupLocation = WindowStartupLocation.CenterOwner,
         };
+        window.IsEnabled = false;
+        host.Closed += (s, e) => window.IsEnabled = true;
         host.Show();
         return Task.CompletedTask;
     }
@@ -86,7 +88,7 @@ public static class DialogManager
     }
 
     /// <summary>
-    /// Shows a small progress window owned by the given one.
+    /// Shows a small progress window owned by the given one, which takes no input until it closes.
     /// </summary>
     public static Task<ProgressDialogController> ShowProgressAsync(this MetroWindow window, string title, string message, bool isCancelable = false, MetroDialogSettings? settings = null)
     {
@@ -95,7 +97,8 @@ public static class DialogManager
 }
 
 /// <summary>
-/// Controls a progress window; every member may be called from any thread.
+/// Controls a progress window; every member may be called from any thread. The window closes
+/// only through CloseAsync.
 /// </summary>
 public class ProgressDialogController
 {
@@ -103,6 +106,8 @@ public class ProgressDialogController
     private readonly TextBlock _message = new() { Margin = new Thickness(0, 0, 0, 8) };
     private readonly ProgressBar _bar = new() { Height = 16, Width = 360 };
     private readonly Button _cancel = new() { Content = "Cancel", Margin = new Thickness(0, 8, 0, 0), HorizontalAlignment = HorizontalAlignment.Right };
+
+    private bool _closable;
 
     public event EventHandler? Closed;
 
@@ -126,7 +131,13 @@ public class ProgressDialogController
             WindowStartupLocation = WindowStartupLocation.CenterOwner,
             ResizeMode = ResizeMode.NoResize,
         };
-        _window.Closed += (s, e) => Closed?.Invoke(this, EventArgs.Empty);
+        _window.Closing += (s, e) => e.Cancel = !_closable;
+        owner.IsEnabled = false;
+        _window.Closed += (s, e) =>
+        {
+            owner.IsEnabled = true;
+            Closed?.Invoke(this, EventArgs.Empty);
+        };
         _window.Show();
     }
 
@@ -154,7 +165,11 @@ public class ProgressDialogController
 
     public Task CloseAsync()
     {
-        _window.Dispatcher.Invoke(_window.Close);
+        _window.Dispatcher.Invoke(() =>
+        {
+            _closable = true;
+            _window.Close();
+        });
         return Task.CompletedTask;
     }
 }

@@ -15,20 +15,22 @@ namespace Microsoft.Xaml.Behaviors;
 /// </summary>
 public static class Interaction
 {
-    private static readonly DependencyProperty ShadowTriggersProperty = DependencyProperty.RegisterAttached(
-        "ShadowTriggers", typeof(TriggerCollection), typeof(Interaction), new PropertyMetadata(null));
+    // Not registered as "Triggers": XAML would then read the property's unset value instead of calling
+    // GetTriggers, and find no collection to add to.
+    private static readonly DependencyProperty AttachedTriggersProperty = DependencyProperty.RegisterAttached(
+        "AttachedTriggers", typeof(TriggerCollection), typeof(Interaction), new PropertyMetadata(null));
 
     /// <summary>
     /// The element's triggers, created on first use; XAML adds to it through property element syntax.
     /// </summary>
     public static TriggerCollection GetTriggers(DependencyObject obj)
     {
-        if (obj.GetValue(ShadowTriggersProperty) is not TriggerCollection triggers)
+        if (obj.GetValue(AttachedTriggersProperty) is not TriggerCollection triggers)
         {
             triggers = new TriggerCollection(obj);
             // Stored as a dependency property value, so the element becomes the collection's
             // inheritance context and bindings inside it resolve against its DataContext.
-            obj.SetValue(ShadowTriggersProperty, triggers);
+            obj.SetValue(AttachedTriggersProperty, triggers);
         }
         return triggers;
     }
