@@ -75,6 +75,9 @@ public sealed class ShutdownBlockUtil : IDisposable
         });
     }
 
+    /// <summary>
+    /// セッション終了の停止を解除します（Releaseと同じ）。
+    /// </summary>
     public void Dispose()
     {
         Release();

@@ -39,11 +39,17 @@ public class ControllerCommand : ICommand
         }
     }
 
+    /// <summary>
+    /// 実行可能かを判定します。
+    /// </summary>
     public bool CanExecute(object? parameter)
     {
         return _canExecute == null || _canExecute(parameter);
     }
 
+    /// <summary>
+    /// 処理を実行します。完了は待機しません。
+    /// </summary>
     public async void Execute(object? parameter)
     {
         await ExecuteAsync(parameter);

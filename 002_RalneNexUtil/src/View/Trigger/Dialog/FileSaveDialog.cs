@@ -29,11 +29,17 @@ public class FileSaveDialog : IDialog
         _folder = folder;
     }
 
+    /// <summary>
+    /// 選択されたファイルのパスを1件だけ持つリストを取得します。
+    /// </summary>
     public List<T> GetSelectItems<T>()
     {
         return new List<T> { (T)(object)_selected! };
     }
 
+    /// <summary>
+    /// 指定したウィンドウの上にファイル保存ダイアログを表示します。保存が選ばれたらtrueです。
+    /// </summary>
     public Task<bool> ShowDialog(Window form)
     {
         string patterns = string.Join(";", _extensions.Select(e => "*" + e));

@@ -23,11 +23,17 @@ public class FolderOpenDialog : IDialog
         _folder = folder;
     }
 
+    /// <summary>
+    /// 選択されたフォルダのパスを1件だけ持つリストを取得します。
+    /// </summary>
     public List<T> GetSelectItems<T>()
     {
         return new List<T> { (T)(object)_selected! };
     }
 
+    /// <summary>
+    /// 指定したウィンドウの上にフォルダ選択ダイアログを表示します。フォルダが選ばれたらtrueです。
+    /// </summary>
     public Task<bool> ShowDialog(Window form)
     {
         OpenFolderDialog dialog = new()
