@@ -38,6 +38,15 @@ public class StartUpExtractTests
         Assert.Equal((row.ArchivePath, ExtractStatusModel.Status.Complete, 100.0), (status.FileName, status.ExtractStatus, status.ProgressValue));
         Assert.Equal(ExtractStatusModel.Status.Complete, row.StartExtractStatus);
         Assert.True(closed);
+
+        // With no list there is nothing to extract, and the window still closes.
+        TestEnvironment.Setting.MainData = null!;
+        vm = new StartUpExtractV2ViewModel();
+        closed = false;
+        vm.CloseWindowEvent += (s, e) => closed = true;
+        await TestEnvironment.Run(vm.ContentRenderedCommand);
+        TestEnvironment.Setting.MainData = new();
+        Assert.True(closed);
     }
 
     [Fact]

@@ -84,6 +84,22 @@ public class WindowJobTests
     }
 
     [Fact]
+    public void FirstStartPlacesTheDatabaseInANewPerUserFolder()
+    {
+        string? home = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", TestEnvironment.NewFolder());
+        try
+        {
+            DataBaseUtil.SetupDataBase();
+            Assert.True(File.Exists(DataBaseUtil.GetFilePath()));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
+        }
+    }
+
+    [Fact]
     public async Task TrayLoadRemovesLogsThreeDaysOld()
     {
         var old = new LogMainModel { ID = Guid.NewGuid().ToString(), Code = 9999, Info1 = "old", WriteDate = DateTime.Now.AddDays(-3).AddMinutes(-1) };

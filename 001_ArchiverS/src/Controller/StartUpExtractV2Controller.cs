@@ -86,6 +86,14 @@ namespace ArchiverS.Controller
                         this.RaiseCloseWindowEvent();
                     }
                 }
+                else
+                {
+                    this.RaiseCloseWindowEvent();
+                }
+            }
+            else
+            {
+                this.RaiseCloseWindowEvent();
             }
         }
 

@@ -62,9 +62,10 @@ namespace ArchiverS.Util
             if (!File.Exists(path))
             {
                 var thisFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                // The target folder must already exist or File.Copy throws.
+                // On a first run the per-user folder does not exist yet, so it is made first.
                 if(thisFolder != null && path != null)
                 {
+                    Directory.CreateDirectory(Path.GetDirectoryName(path)!);
                     File.Copy(Path.Combine(thisFolder, DB_FILE), path);
                 }
             }

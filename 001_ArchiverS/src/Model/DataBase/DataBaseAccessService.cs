@@ -116,7 +116,7 @@ internal class DataBaseAccessService {
 		using DataBaseAccess con = new DataBaseAccess();
 		if (con.ReadedLog is { } set) {
 			List<ReadedLogRow> rows = [];
-			lock (rows) {
+			lock (readeds) {
 				foreach (ReadedLogModel model in readeds) {
 					ReadedLogRow row = new ReadedLogRow {
 						ID = model.ID,
