@@ -173,10 +173,10 @@ public static class ReflectionUtil
     /// <param name="stm">読み込み元のストリーム</param>
     public static T GetValyType<T>(Stream stm)
     {
-        // The buffer size is the marshalled size, so a 4-byte int reads exactly 4 bytes; a short
-        // read leaves the remaining bytes zero without any error.
+        // The buffer size is the marshalled size, so a 4-byte int reads exactly 4 bytes; reading
+        // goes on until the buffer is full, and a stream that ends first throws EndOfStreamException.
         byte[] buffer = new byte[Marshal.SizeOf<T>()];
-        stm.Read(buffer, 0, buffer.Length);
+        stm.ReadExactly(buffer, 0, buffer.Length);
         IntPtr ptr = BytesToIntPtr(buffer);
         try
         {

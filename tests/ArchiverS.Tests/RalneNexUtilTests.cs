@@ -1,3 +1,4 @@
+using System.IO.Pipes;
 using System.Windows.Input;
 using System.Xml.Serialization;
 using RalneNex.Util;
@@ -84,6 +85,14 @@ public class RalneNexUtilTests
         var stream = new MemoryStream(BitConverter.GetBytes(0x12345678).Concat(BitConverter.GetBytes((short)-2)).ToArray());
         Assert.Equal(0x12345678, ReflectionUtil.GetValyType<int>(stream));
         Assert.Equal((short)-2, ReflectionUtil.GetValyType<short>(stream));
+
+        // A pipe hands over what has arrived so far, here half of the value.
+        using var server = new AnonymousPipeServerStream(PipeDirection.Out);
+        using var client = new AnonymousPipeClientStream(PipeDirection.In, server.ClientSafePipeHandle);
+        byte[] bytes = BitConverter.GetBytes(0x12345678);
+        server.Write(bytes, 0, 2);
+        _ = Task.Delay(200).ContinueWith(t => server.Write(bytes, 2, 2));
+        Assert.Equal(0x12345678, ReflectionUtil.GetValyType<int>(client));
     }
 
     [Fact]
