@@ -58,10 +58,10 @@ public static class ThreadUtil
         {
             // スレッドが多い場合は、Foreachを回す時間がかかるのでFor文を使う。
            
-            bool isInitial = false;
+            bool isAllFinished = false;
             do
             {
-                isInitial = true;
+                isAllFinished = true;
                 // The whole list is rechecked until one full pass finds no live thread, so a
                 // finished thread is checked again each pass.
                 for (int i = 0; i <= threads.Count - 1; i++)
@@ -70,10 +70,10 @@ public static class ThreadUtil
                     Thread.Sleep(50); // アプリケーションへの負荷を避けるため。
                     if (threads[i].IsAlive)
                     {
-                        isInitial = false;
+                        isAllFinished = false;
                     }
                 }
-            } while (!isInitial);// すべてのスレッドがfalseになるまで繰り返す。
+            } while (!isAllFinished);// すべてのスレッドがfalseになるまで繰り返す。
 
             return;
         });

@@ -21,10 +21,10 @@ namespace ArchiverS.Util
         {
             // Assembly.Location is empty for single-file publishes, which would make the version
             // lookup below fail.
-            var assethis = Assembly.GetExecutingAssembly();
-            if (assethis != null)
+            var assembly = Assembly.GetExecutingAssembly();
+            if (assembly != null)
             {
-                var location = assethis.Location;
+                var location = assembly.Location;
 
                 // Company and product names from this assembly's version resource choose the data
                 // folder.

@@ -56,8 +56,7 @@ namespace ArchiverS.Util
         /// <returns>変換したログ</returns>
         public async Task<List<LogOutputModel>> GetLogs()
         {
-            var dbLogs = await DataBaseAccessService.GetLogs();
-            List<LogMainModel> logs = dbLogs;
+            List<LogMainModel> logs = await DataBaseAccessService.GetLogs();
             List<LogOutputModel> rets = new();
             // The conversion runs off the calling thread and is awaited before rets is returned,
             // so the list is complete when handed back.
@@ -96,13 +95,13 @@ namespace ArchiverS.Util
         {
             List<LogOutputModel> rets = new();
 
-            var logss = await this.GetLogs();
-            var readedLogss = await DataBaseAccessService.GetReadedLogs();
-            foreach (LogOutputModel log in logss)
+            var logs = await this.GetLogs();
+            var readedLogs = await DataBaseAccessService.GetReadedLogs();
+            foreach (LogOutputModel log in logs)
             {
                 // An entry counts as read only when both IDs are non-null and equal, so an entry
                 // with a null ID is always returned as unread.
-                if (readedLogss.Where(f => f.ID != null && log.ID != null && f.ID.Equals(log.ID)).Count() == 0)
+                if (readedLogs.Where(f => f.ID != null && log.ID != null && f.ID.Equals(log.ID)).Count() == 0)
                 {
                     rets.Add(log);
                 }

@@ -79,7 +79,7 @@ namespace ArchiverS.Util
                     e2.IsFinish = false;
                     // Overall percent; e.g. 300 MB finished plus 100 MB current over 1000 MB total
                     // gives 40.
-                    e2.Percent = (int)(((double)(v + finishSize) / (double)allSize) * 100);
+                    e2.Percent = (int)(((double)(v + finishSize) / allSize) * 100);
 
                     // Added after computing e2, so the finishing event still reports against the
                     // previous total.
@@ -149,16 +149,16 @@ namespace ArchiverS.Util
         public static bool JudgeCompress(DataModel row)
         {
             //Nullの場合も圧縮対象とする
-            var b = JudgeCompress1(row.EndCompress, row.StartExtractStatus);
-            // A null from JudgeCompress1 is treated as pack, so a registry block still reaches
+            var b = JudgeCompress(row.EndCompress, row.StartExtractStatus);
+            // A null from the overload below is treated as pack, so a registry block still reaches
             // Compress and its error path.
-            return b != null ? (bool)b! : true;
+            return b ?? true;
         }
 
         /// <summary>
         /// true packs, false skips; null means packing is wanted but the registry check blocks it.
         /// </summary>
-        public static bool? JudgeCompress1(bool endCompress, ExtractStatusModel.Status? startExtractStatus)
+        public static bool? JudgeCompress(bool endCompress, ExtractStatusModel.Status? startExtractStatus)
         {
             // Checked on every call, before the status is even looked at.
             var reg = RegistryCheck.CheckNgRegistry();

@@ -36,7 +36,7 @@ namespace ArchiverS.View.Trigger
         /// </summary>
         public async Task<bool> ShowDialog(Window form)
         {
-            var dialog = (MetroWindow)form;
+            var metro = (MetroWindow)form;
             string title;
             MetroDialogColorScheme scheme;
             switch (_msgLevel)
@@ -57,7 +57,7 @@ namespace ArchiverS.View.Trigger
             };
             // Waits for the user to press OK, so the caller resumes only after the message is
             // dismissed.
-            await DialogManager.ShowMessageAsync(dialog, title, this._text, MessageDialogStyle.Affirmative, setting);
+            await DialogManager.ShowMessageAsync(metro, title, this._text, MessageDialogStyle.Affirmative, setting);
             return true;
         }
     }

@@ -41,14 +41,14 @@ namespace ArchiverS.View.Trigger
         }
         public async Task<bool> ShowDialog(Window form)
         {
-            var dialog = ((MahApps.Metro.Controls.MetroWindow)form);
+            var metro = (MahApps.Metro.Controls.MetroWindow)form;
             MetroDialogSettings setting = new()
             {
                 AnimateShow = false,
                 AnimateHide = true,
             };
             // The dialog appears without animation, but closing is animated.
-            this._controller = await dialog.ShowProgressAsync(this._title, string.Empty, this._cancel, setting);
+            this._controller = await metro.ShowProgressAsync(this._title, string.Empty, this._cancel, setting);
 
             // Starts from a 0 to 100 range in indeterminate mode until the callback sets a value.
             this._controller.Maximum = 100.0;

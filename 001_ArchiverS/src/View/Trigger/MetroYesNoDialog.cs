@@ -32,7 +32,7 @@ internal class MetroYesNoDialog : IDialog
 
     public async Task<bool> ShowDialog(Window form)
     {
-        var dialog = (MetroWindow)form;
+        var metro = (MetroWindow)form;
         string title;
         MetroDialogColorScheme scheme;
         switch (_msgLevel)
@@ -53,7 +53,7 @@ internal class MetroYesNoDialog : IDialog
             ColorScheme = scheme,
         };
         // Any result other than Affirmative, including a dismissed dialog, counts as No.
-        var result = await DialogManager.ShowMessageAsync(dialog, title, this._text, MessageDialogStyle.AffirmativeAndNegative, setting);
+        var result = await DialogManager.ShowMessageAsync(metro, title, this._text, MessageDialogStyle.AffirmativeAndNegative, setting);
         if (result == MessageDialogResult.Affirmative)
             return true;
         else

@@ -17,16 +17,16 @@ namespace ArchiverS.View.Trigger
             // The parameter must be ShowDialogEventArgs and the DataContext must be an
             // AbstractViewModel, or the cast throws.
             var ea = (ShowDialogEventArgs)parameter;
-            var viewModel = (RalneNex.ViewModel.AbstractViewModel)((FrameworkElement)this.AssociatedObject).DataContext;
+            var viewModel = (RalneNex.ViewModel.AbstractViewModel)this.AssociatedObject.DataContext;
             // Only the item edit and log viewer view models are handled; for any other view model
             // nothing is shown.
-            if (viewModel is ArchiverS.ViewModel.Dialog.ItemEditDialogViewModel mainVM)
+            if (viewModel is ArchiverS.ViewModel.Dialog.ItemEditDialogViewModel itemEditVM)
             {
-                await ea.ShowDialog(mainVM.ParentWindow);
+                await ea.ShowDialog(itemEditVM.ParentWindow);
             } else
-                if (viewModel is ArchiverS.ViewModel.Dialog.LogViewerDialogViewModel reMigrationVM)
+                if (viewModel is ArchiverS.ViewModel.Dialog.LogViewerDialogViewModel logViewerVM)
             {
-                await ea.ShowDialog(reMigrationVM.ParentWindow);
+                await ea.ShowDialog(logViewerVM.ParentWindow);
             }
         }
     }
