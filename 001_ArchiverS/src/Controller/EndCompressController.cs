@@ -13,13 +13,12 @@ internal class EndCompressController : AbstractController<EndCompressViewModel> 
 		if (datas != null) {
 			MultiCompressUtil compressUtil = new MultiCompressUtil(datas);
 			using ShutdownBlockUtil block = new ShutdownBlockUtil(this.ViewModel.WindowInstance);
-			string str = XmlMessageUtil.GetMessageAsAid(AppResource.EndCompressProgress);
-			block.SetMessage(str);
+			block.SetMessage(XmlMessageUtil.GetMessageAsAid(AppResource.EndCompressProgress));
 			// Only a higher percent updates the display, so late or repeated events cannot move
 			// progress backwards.
 			double beforeValue = 0;
 			bool localHasError = false;
-			compressUtil.CompressProcess += ((object? s, ArchiveProcessEventArgs args) => {
+			compressUtil.CompressProcess += (object? s, ArchiveProcessEventArgs args) => {
 				// Error events carry Percent 0, so the error is noted before the percent check.
 				if (args.HasError) {
 					localHasError = true;
@@ -31,12 +30,11 @@ internal class EndCompressController : AbstractController<EndCompressViewModel> 
 					if (localHasError) {
 						format = AppResource.EndCompressProgressHasError;
 					}
-					string str = XmlMessageUtil.GetMessageAsAid(format, args.Percent.ToString());
-					block.SetMessage(str);
+					block.SetMessage(XmlMessageUtil.GetMessageAsAid(format, args.Percent.ToString()));
 					beforeValue = args.Percent;
 				}
 
-			});
+			};
 			// True is passed on every run from this window.
 			await compressUtil.MultiCompress(true);
 

@@ -561,11 +561,8 @@ namespace ArchiverS.Controller
             settingUtil.Setting.MainData = base.ViewModel.MainData;
 
             // 情報依エリア開閉
-            RalneNex.Util.SettingUtil<SettingModel> settingUtilMainWindow = RalneNex.Util.SettingUtil<SettingModel>.GetInstance();
-            // Both settingUtil variables refer to the same GetInstance object, so one SaveSetting
-            // call persists both changes.
-            settingUtilMainWindow.Setting.IsMainGuideOpen = base.ViewModel.IsExpsnderOpen;
-            settingUtilMainWindow.SaveSetting();
+            settingUtil.Setting.IsMainGuideOpen = base.ViewModel.IsExpsnderOpen;
+            settingUtil.SaveSetting();
 
 
             base.RaiseCloseWindowEvent();

@@ -54,7 +54,7 @@ namespace ArchiverS.Util
 
                     var e2 = new ArchiveProcessEventArgs();
                     e2.ArchivePath = e.ArchivePath;
-                    e2.Percent = (int)(((double)(v + finishSize) / (double)allSize) * 100);
+                    e2.Percent = (int)(((double)(v + finishSize) / allSize) * 100);
 
                     if (e.IsFinish)
                     {
